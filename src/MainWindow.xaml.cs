@@ -67,7 +67,7 @@ namespace timetable
         {
             DataTable rows = new DataTable();
 
-            if (id == 0)
+            if (id == 0 && Print.PrintTable("tabletime_change_day").Rows.Count > 0)
             {
                 var query = new MySqlCommand(
                     @"SELECT tabletime_change.id, para, day, concat(office.name) as cab, subgroup, gruppa.name, disciplina," +

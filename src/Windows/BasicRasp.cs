@@ -34,7 +34,7 @@ namespace timetable.Windows
             DataTable tablerasp = new DataTable();
             MySqlCommand command;
             MySqlDataReader read;
-            if (id == 0)
+            if (id == 0 && Print.PrintTable("tabletime_basic_day").Rows.Count > 0)
             {
                 command = new MySqlCommand("SELECT tabletime_basic.id, para, day, type, concat(office.name) as cab, gruppa.name, disciplina, CONCAT(teacher.first_name, ' ', teacher.middle_name, ' ', teacher.last_name) as FIO, subgroup FROM tabletime.tabletime_basic " +
                                                             "JOIN office ON office.id = tabletime_basic.cabinet " +
