@@ -118,14 +118,17 @@ namespace timetable
 
         private void edit_Click(object sender, RoutedEventArgs e)
         {
-            var IzmDayAdd = new WindowsAdd.IzmDayAdd();
-            var item = dataDay.SelectedItem as DataRowView;
-            IzmDayAdd.id = (int)item["id"];
-            IzmDayAdd.date.Text = item["date_table"].ToString();
-            IzmDayAdd.Day.Text = item["day"].ToString();
-            IzmDayAdd.Type.Text = item["type"].ToString();
-            IzmDayAdd.main = this;
-            IzmDayAdd.ShowDialog();
+            if (dataDay.SelectedItem != null)
+            {
+                var IzmDayAdd = new WindowsAdd.IzmDayAdd();
+                var item = dataDay.SelectedItem as DataRowView;
+                IzmDayAdd.id = (int)item["id"];
+                IzmDayAdd.date.Text = item["date_table"].ToString();
+                IzmDayAdd.Day.Text = item["day"].ToString();
+                IzmDayAdd.Type.Text = item["type"].ToString();
+                IzmDayAdd.main = this;
+                IzmDayAdd.ShowDialog();
+            }
         }
 
         private void delete_Click(object sender, RoutedEventArgs e)
@@ -151,12 +154,15 @@ namespace timetable
 
         private void addIzm_Click(object sender, RoutedEventArgs e)
         {
-            var rows = dataDay.SelectedItem as System.Data.DataRowView;
-            var TTchangeAdd = new WindowsAdd.ttChangeAdd();
-            TTchangeAdd.main = this;
-            TTchangeAdd.idday = (int)rows["id"];
-            TTchangeAdd.PrintTable();
-            TTchangeAdd.ShowDialog();
+            if (dataDay.SelectedItem != null)
+            {
+                var rows = dataDay.SelectedItem as System.Data.DataRowView;
+                var TTchangeAdd = new WindowsAdd.ttChangeAdd();
+                TTchangeAdd.main = this;
+                TTchangeAdd.idday = (int)rows["id"];
+                TTchangeAdd.PrintTable();
+                TTchangeAdd.ShowDialog();
+            }
         }
 
         private void deleteIzm_Click(object sender, RoutedEventArgs e)
@@ -182,37 +188,40 @@ namespace timetable
 
         private void editIzm_Click(object sender, RoutedEventArgs e)
         {
-            var item = dataRasp.SelectedItem as DataRowView;
-
-            var dobPara = new WindowsAdd.ttChangeAdd();
-
-            dobPara.main = this;
-            dobPara.idday = (int)item["day"];
-            dobPara.id = (int)item["id"];
-
-            dobPara.PrintTable();
-
-            dobPara.Para.Text = item["para"].ToString();
-            dobPara.Cab.Text = item["cab"].ToString();
-            dobPara.Disc.Text = item["disciplina"].ToString();
-            dobPara.Group.Text = item["name"].ToString();
-            dobPara.Who.Text = item["FIO"].ToString();
-            dobPara.Whom.Text = item["FIO1"].ToString();
-
-            switch (Convert.ToInt32(item["subgroup"]))
+            if (dataRasp.SelectedItem != null)
             {
-                case 0:
-                    dobPara.p1.IsChecked = true;
-                    break;
-                case 1:
-                    dobPara.p2.IsChecked = true;
-                    break;
-                case 2:
-                    dobPara.p3.IsChecked = true;
-                    break;
-            }
+                var item = dataRasp.SelectedItem as DataRowView;
 
-            dobPara.ShowDialog();
+                var dobPara = new WindowsAdd.ttChangeAdd();
+
+                dobPara.main = this;
+                dobPara.idday = (int)item["day"];
+                dobPara.id = (int)item["id"];
+
+                dobPara.PrintTable();
+
+                dobPara.Para.Text = item["para"].ToString();
+                dobPara.Cab.Text = item["cab"].ToString();
+                dobPara.Disc.Text = item["disciplina"].ToString();
+                dobPara.Group.Text = item["name"].ToString();
+                dobPara.Who.Text = item["FIO"].ToString();
+                dobPara.Whom.Text = item["FIO1"].ToString();
+
+                switch (Convert.ToInt32(item["subgroup"]))
+                {
+                    case 0:
+                        dobPara.p1.IsChecked = true;
+                        break;
+                    case 1:
+                        dobPara.p2.IsChecked = true;
+                        break;
+                    case 2:
+                        dobPara.p3.IsChecked = true;
+                        break;
+                }
+
+                dobPara.ShowDialog();
+            }
         }
 
         private void PrintWord(DataRowView rows, DataTable d)
@@ -277,26 +286,29 @@ namespace timetable
 
         private void print_Click(object sender, RoutedEventArgs e)
         {
-            var rows = dataDay.SelectedItem as System.Data.DataRowView;
+            if (dataDay.SelectedItem != null)
+            {
+                var rows = dataDay.SelectedItem as System.Data.DataRowView;
 
-            var query = new MySqlCommand(
-                "SELECT gruppa.name, " +
-                "MAX(CASE when para = 1 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p1," +
-                "MAX(CASE when para = 2 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p2," +
-                "MAX(CASE when para = 3 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name))ELSE NULL END) AS p3," +
-                "MAX(CASE when para = 4 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p4," +
-                "MAX(CASE when para = 5 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p5," +
-                "MAX(CASE when para = 6 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p6," +
-                "MAX(CASE when para = 7 THEN CONCAT(disciplina, '(', subgroup, ') ', office.name) ELSE NULL END) AS p7 " +
-                "FROM tabletime_change JOIN gruppa On gruppa.id = tabletime_change.gruppa JOIN office On office.id = tabletime_change.cabinet where day = @day GROUP BY gruppa",
-                DB.conn);
-            query.Parameters.AddWithValue("@day", rows["id"]);
-            MySqlDataReader reader = query.ExecuteReader();
-            DataTable d = new DataTable();
-            d.Load(reader);
-            reader.Close();
+                var query = new MySqlCommand(
+                    "SELECT gruppa.name, " +
+                    "MAX(CASE when para = 1 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p1," +
+                    "MAX(CASE when para = 2 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p2," +
+                    "MAX(CASE when para = 3 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name))ELSE NULL END) AS p3," +
+                    "MAX(CASE when para = 4 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p4," +
+                    "MAX(CASE when para = 5 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p5," +
+                    "MAX(CASE when para = 6 THEN if (subgroup = 0, CONCAT(disciplina, ' ', office.name), CONCAT(disciplina, '(', subgroup, ') ', office.name)) ELSE NULL END) AS p6," +
+                    "MAX(CASE when para = 7 THEN CONCAT(disciplina, '(', subgroup, ') ', office.name) ELSE NULL END) AS p7 " +
+                    "FROM tabletime_change JOIN gruppa On gruppa.id = tabletime_change.gruppa JOIN office On office.id = tabletime_change.cabinet where day = @day GROUP BY gruppa",
+                    DB.conn);
+                query.Parameters.AddWithValue("@day", rows["id"]);
+                MySqlDataReader reader = query.ExecuteReader();
+                DataTable d = new DataTable();
+                d.Load(reader);
+                reader.Close();
 
-            PrintWord(rows, d);
+                PrintWord(rows, d);
+            }
         }
 
         private void exit_Click(object sender, RoutedEventArgs e)

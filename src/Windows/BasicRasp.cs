@@ -86,30 +86,33 @@ namespace timetable.Windows
         //Отбор по паре
         private void Para_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var row = dataDay.SelectedItem as DataRowView;
-            if (Para.SelectedIndex != 0)
+            if (dataDay.SelectedItem != null)
             {
-                MySqlCommand command = new MySqlCommand("SELECT tabletime_basic.id, para, day, type, concat(office.name) as cab, gruppa.name, disciplina, CONCAT(teacher.first_name, ' ', teacher.middle_name, ' ', teacher.last_name) as FIO, subgroup FROM tabletime.tabletime_basic " +
-                                                        "JOIN office ON office.id = tabletime_basic.cabinet " +
-                                                        "JOIN gruppa ON gruppa.id = tabletime_basic.gruppa " +
-                                                        "JOIN teacher ON teacher.id = tabletime_basic.teacher where day = @day and para = @para", DB.conn);
-                command.Parameters.AddWithValue("@day", row["id"]);
-                command.Parameters.AddWithValue("@para", Para.SelectedIndex);
-                MySqlDataReader read = command.ExecuteReader();
-                DataTable tablerasp = new DataTable();
-                tablerasp.Load(read);
-                dataRasp.ItemsSource = tablerasp.DefaultView;
-                read.Close();
+                var row = dataDay.SelectedItem as DataRowView;
+                if (Para.SelectedIndex != 0)
+                {
+                    MySqlCommand command = new MySqlCommand("SELECT tabletime_basic.id, para, day, type, concat(office.name) as cab, gruppa.name, disciplina, CONCAT(teacher.first_name, ' ', teacher.middle_name, ' ', teacher.last_name) as FIO, subgroup FROM tabletime.tabletime_basic " +
+                                                            "JOIN office ON office.id = tabletime_basic.cabinet " +
+                                                            "JOIN gruppa ON gruppa.id = tabletime_basic.gruppa " +
+                                                            "JOIN teacher ON teacher.id = tabletime_basic.teacher where day = @day and para = @para", DB.conn);
+                    command.Parameters.AddWithValue("@day", row["id"]);
+                    command.Parameters.AddWithValue("@para", Para.SelectedIndex);
+                    MySqlDataReader read = command.ExecuteReader();
+                    DataTable tablerasp = new DataTable();
+                    tablerasp.Load(read);
+                    dataRasp.ItemsSource = tablerasp.DefaultView;
+                    read.Close();
+                }
+                else
+                    dataRasp.ItemsSource = Rasp((int)row["id"]).DefaultView;
             }
-            else
-                dataRasp.ItemsSource = Rasp((int)row["id"]).DefaultView;
         }
 
 
         //Кнопка ОК
         private void Ok_OnClick(object sender, RoutedEventArgs e)
         {
-            if (Search.SelectedItem != null)
+            if (Search.SelectedItem != null && dataDay.SelectedItem != null)
             {
                 var selectitem = Search.SelectedItem as DataRowView;
                 var row = dataDay.SelectedItem as DataRowView;
@@ -200,12 +203,15 @@ namespace timetable.Windows
 
         private void add_Click(object sender, RoutedEventArgs e)
         {
-            var row = dataDay.SelectedItem as DataRowView;
-            ttBasicAdd add = new ttBasicAdd();
-            add.rasp = this;
-            add.dayid = (int)row["id"];
-            add.PrintTable();
-            add.ShowDialog();
+            if (dataDay.SelectedItem != null)
+            {
+                var row = dataDay.SelectedItem as DataRowView;
+                ttBasicAdd add = new ttBasicAdd();
+                add.rasp = this;
+                add.dayid = (int)row["id"];
+                add.PrintTable();
+                add.ShowDialog();
+            }
         }
 
 

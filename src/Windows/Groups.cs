@@ -19,7 +19,8 @@ namespace timetable.Windows
         private void Groups_OnLoaded(object sender, RoutedEventArgs e)
         {
             dataGroup.ItemsSource = Print.PrintTable("gruppa").DefaultView;
-            dataGroup.SelectedItem = dataGroup.Items[0];
+            if (dataGroup.Items.Count > 0)
+                dataGroup.SelectedItem = dataGroup.Items[0];
         }
 
         private int addoredit = 0;
