@@ -111,7 +111,6 @@ namespace timetable
         private void add_Click(object sender, RoutedEventArgs e)
         {
             var IzmDayAdd = new WindowsAdd.IzmDayAdd();
-            var rows = dataDay.SelectedItem as System.Data.DataRowView;
             IzmDayAdd.main = this;
             IzmDayAdd.ShowDialog();
         }

@@ -20,7 +20,7 @@ namespace timetable.WindowsAdd
         public MainWindow main;
         private void ok_Click(object sender, RoutedEventArgs e)
         {
-            MySqlCommand command = new MySqlCommand();
+            MySqlCommand command;
             MySqlDataReader read;
             if (id == 0)
             {

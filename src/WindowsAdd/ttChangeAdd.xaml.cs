@@ -51,9 +51,7 @@ namespace timetable.WindowsAdd
 
         private void Save_Click(object sender, RoutedEventArgs e)
         {
-            // Placeholder only; each branch replaces it with its own statement before anything is
-            // executed.
-            MySqlCommand cmd = new MySqlCommand();
+            MySqlCommand cmd;
             MySqlDataReader reader;
             if (id == 0)
             {
