@@ -232,15 +232,15 @@ namespace timetable
             Word.Document doc = documents.Add();
             Word.Paragraph ph = doc.Paragraphs.Add();
 
-            Word.Range photoRange = ph.Range;
-            photoRange.Font.Size = 16;
-            photoRange.Font.Bold = 10;
-            photoRange.Text =
+            Word.Range titleRange = ph.Range;
+            titleRange.Font.Size = 16;
+            titleRange.Font.Bold = 10;
+            titleRange.Text =
                 "Изменения в расписании на " + rows["day"] + " " +
                 Convert.ToDateTime(rows["date_table"]).ToString("yyyy/MM/dd")
                 + "(" + rows["type"] + ")";
             ph.set_Style("Обычный");
-            photoRange.InsertParagraphAfter();
+            titleRange.InsertParagraphAfter();
 
 
             Word.Paragraph paragraph1 = doc.Paragraphs.Add();
@@ -273,13 +273,13 @@ namespace timetable
                 }
             }
 
-            Word.Paragraph paragraph3 = doc.Paragraphs.Add();
-            Word.Range photoRange1 = paragraph3.Range;
-            photoRange1.Text = "Зам. директора по УР __________ И.И.Иванов ";
-            photoRange1.Font.Size = 16;
-            photoRange1.Font.Bold = 10;
-            paragraph3.set_Style("Обычный");
-            photoRange1.InsertParagraphAfter();
+            Word.Paragraph signatureParagraph = doc.Paragraphs.Add();
+            Word.Range signatureRange = signatureParagraph.Range;
+            signatureRange.Text = "Зам. директора по УР __________ И.И.Иванов ";
+            signatureRange.Font.Size = 16;
+            signatureRange.Font.Bold = 10;
+            signatureParagraph.set_Style("Обычный");
+            signatureRange.InsertParagraphAfter();
             application.Visible = true;
         }
 
