@@ -50,19 +50,19 @@ namespace timetable.WindowsAdd
                 {
                     // Cab, Teacher and Group are bound to DataViews, so each selection is a
                     // DataRowView whose id column is the foreign key saved.
-                    DataRowView row1 = Cab.SelectedItem as DataRowView;
-                    DataRowView row2 = Teacher.SelectedItem as DataRowView;
-                    DataRowView row3 = Group.SelectedItem as DataRowView;
+                    DataRowView cabRow = Cab.SelectedItem as DataRowView;
+                    DataRowView teacherRow = Teacher.SelectedItem as DataRowView;
+                    DataRowView groupRow = Group.SelectedItem as DataRowView;
                     MySqlCommand cmd = new MySqlCommand("INSERT INTO tabletime_basic(para, day, type, cabinet, gruppa, disciplina, teacher, " +
                     "subgroup) VALUES (@para, @day, @type, @cabinet, @gruppa, @disciplina, @teacher, @subgroup)", DB.conn);
                     // Para.Text is the shown period, so choosing 3 stores "3".
                     cmd.Parameters.AddWithValue("@para", Para.Text);
                     cmd.Parameters.AddWithValue("@day", dayid);
                     cmd.Parameters.AddWithValue("@type", Type.Text);
-                    cmd.Parameters.AddWithValue("@cabinet", row1["id"]);
-                    cmd.Parameters.AddWithValue("@gruppa", row3["id"]);
+                    cmd.Parameters.AddWithValue("@cabinet", cabRow["id"]);
+                    cmd.Parameters.AddWithValue("@gruppa", groupRow["id"]);
                     cmd.Parameters.AddWithValue("@disciplina", Disc.Text);
-                    cmd.Parameters.AddWithValue("@teacher", row2["id"]);
+                    cmd.Parameters.AddWithValue("@teacher", teacherRow["id"]);
                     cmd.Parameters.AddWithValue("@subgroup", Podgroup.Text);
                     // The reader is closed at once so DB.conn is free for the Rasp query that
                     // follows.
@@ -78,9 +78,9 @@ namespace timetable.WindowsAdd
             {
                 if (Type.SelectedItem != null & Para.SelectedItem != null & Podgroup.SelectedItem != null & Disc.Text != "" & Cab.SelectedItem != null & Group.SelectedItem != null & Teacher.SelectedItem != null)
                 {
-                    DataRowView row1 = Cab.SelectedItem as DataRowView;
-                    DataRowView row2 = Teacher.SelectedItem as DataRowView;
-                    DataRowView row3 = Group.SelectedItem as DataRowView;
+                    DataRowView cabRow = Cab.SelectedItem as DataRowView;
+                    DataRowView teacherRow = Teacher.SelectedItem as DataRowView;
+                    DataRowView groupRow = Group.SelectedItem as DataRowView;
                     // Overwrites every column except day with the current inputs, for the row
                     // whose id matches.
                     MySqlCommand cmd = new MySqlCommand("UPDATE tabletime_basic SET para = @para, type = @type, " +
@@ -88,10 +88,10 @@ namespace timetable.WindowsAdd
                          + "@subgroup where id = @id", DB.conn);
                     cmd.Parameters.AddWithValue("@para", Para.Text);
                     cmd.Parameters.AddWithValue("@type", Type.Text);
-                    cmd.Parameters.AddWithValue("@cabinet", row1["id"]);
-                    cmd.Parameters.AddWithValue("@gruppa", row3["id"]);
+                    cmd.Parameters.AddWithValue("@cabinet", cabRow["id"]);
+                    cmd.Parameters.AddWithValue("@gruppa", groupRow["id"]);
                     cmd.Parameters.AddWithValue("@disciplina", Disc.Text);
-                    cmd.Parameters.AddWithValue("@teacher", row2["id"]);
+                    cmd.Parameters.AddWithValue("@teacher", teacherRow["id"]);
                     cmd.Parameters.AddWithValue("@subgroup", Podgroup.Text);
                     cmd.Parameters.AddWithValue("@id", id);
                     MySqlDataReader reader = cmd.ExecuteReader();

@@ -61,20 +61,20 @@ namespace timetable.WindowsAdd
                 {
                     // Selections are DataRowView rows, and their id columns become the keys for
                     // cabinet, group and both teachers.
-                    DataRowView row1 = Cab.SelectedItem as DataRowView;
-                    DataRowView row2 = Group.SelectedItem as DataRowView;
-                    DataRowView row3 = Who.SelectedItem as DataRowView;
-                    DataRowView row4 = Whom.SelectedItem as DataRowView;
+                    DataRowView cabRow = Cab.SelectedItem as DataRowView;
+                    DataRowView groupRow = Group.SelectedItem as DataRowView;
+                    DataRowView whoRow = Who.SelectedItem as DataRowView;
+                    DataRowView whomRow = Whom.SelectedItem as DataRowView;
 
                     cmd = new MySqlCommand("INSERT INTO tabletime_change(para, gruppa, disciplina, cabinet, day, who_teacher, whom_teacher, subgroup) VALUES " +
                         "(@para, @gruppa, @disciplina, @cabinet, @day, @who_teacher, @whom_teacher, @subgroup)", DB.conn);
                     cmd.Parameters.AddWithValue("@para", Para.Text);
-                    cmd.Parameters.AddWithValue("@gruppa", row2["id"]);
+                    cmd.Parameters.AddWithValue("@gruppa", groupRow["id"]);
                     cmd.Parameters.AddWithValue("@disciplina", Disc.Text);
-                    cmd.Parameters.AddWithValue("@cabinet", row1["id"]);
+                    cmd.Parameters.AddWithValue("@cabinet", cabRow["id"]);
                     cmd.Parameters.AddWithValue("@day", idday);
-                    cmd.Parameters.AddWithValue("@who_teacher", row3["id"]);
-                    cmd.Parameters.AddWithValue("@whom_teacher", row4["id"]);
+                    cmd.Parameters.AddWithValue("@who_teacher", whoRow["id"]);
+                    cmd.Parameters.AddWithValue("@whom_teacher", whomRow["id"]);
                     cmd.Parameters.AddWithValue("@subgroup", RadioB());
                     // Closing the reader right away frees DB.conn for the Rasp query used in the
                     // refresh.
@@ -90,21 +90,21 @@ namespace timetable.WindowsAdd
             {
                 if (Para.SelectedItem != null & Cab.SelectedItem != null & Disc.Text != "" & Group.SelectedItem != null & Who.SelectedItem != null & Whom.SelectedItem != null)
                 {
-                    DataRowView row1 = Cab.SelectedItem as DataRowView;
-                    DataRowView row2 = Group.SelectedItem as DataRowView;
-                    DataRowView row3 = Who.SelectedItem as DataRowView;
-                    DataRowView row4 = Whom.SelectedItem as DataRowView;
+                    DataRowView cabRow = Cab.SelectedItem as DataRowView;
+                    DataRowView groupRow = Group.SelectedItem as DataRowView;
+                    DataRowView whoRow = Who.SelectedItem as DataRowView;
+                    DataRowView whomRow = Whom.SelectedItem as DataRowView;
 
                     // Day is not in the SET list, so an edited replacement stays on the day it was
                     // first saved with.
                     cmd = new MySqlCommand("UPDATE tabletime_change SET para = @para, gruppa = @gruppa, disciplina = @disciplina, cabinet = @cabinet,"+
                         " who_teacher = @who_teacher, whom_teacher = @whom_teacher, subgroup = @subgroup where id = @id", DB.conn);
                     cmd.Parameters.AddWithValue("@para", Para.Text);
-                    cmd.Parameters.AddWithValue("@gruppa", row2["id"]);
+                    cmd.Parameters.AddWithValue("@gruppa", groupRow["id"]);
                     cmd.Parameters.AddWithValue("@disciplina", Disc.Text);
-                    cmd.Parameters.AddWithValue("@cabinet", row1["id"]);
-                    cmd.Parameters.AddWithValue("@who_teacher", row3["id"]);
-                    cmd.Parameters.AddWithValue("@whom_teacher", row4["id"]);
+                    cmd.Parameters.AddWithValue("@cabinet", cabRow["id"]);
+                    cmd.Parameters.AddWithValue("@who_teacher", whoRow["id"]);
+                    cmd.Parameters.AddWithValue("@whom_teacher", whomRow["id"]);
                     cmd.Parameters.AddWithValue("@subgroup", RadioB());
                     cmd.Parameters.AddWithValue("@id", id);
                     reader = cmd.ExecuteReader();
