@@ -45,7 +45,7 @@ namespace timetable.Windows
 
         #region Изменение и добавление в таблицу
 
-        DataRowView select1;
+        DataRowView editRow;
 
         private void dataGroup_PreviewKeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
@@ -75,11 +75,11 @@ namespace timetable.Windows
                 else
                 if (addoredit == 2)
                 {
-                    if (select1["name"].ToString() != "")
+                    if (editRow["name"].ToString() != "")
                     {
                         MySqlCommand command = new MySqlCommand("UPDATE gruppa SET name = @name WHERE id = @id", DB.conn);
-                        command.Parameters.AddWithValue("@name", select1["name"]);
-                        command.Parameters.AddWithValue("@id", select1["id"]);
+                        command.Parameters.AddWithValue("@name", editRow["name"]);
+                        command.Parameters.AddWithValue("@id", editRow["id"]);
                         MySqlDataReader read = command.ExecuteReader();
                         read.Close();
                     }
@@ -111,7 +111,7 @@ namespace timetable.Windows
         {
             if (dataGroup.SelectedItem != null)
             {
-                select1 = dataGroup.Items[dataGroup.SelectedIndex] as DataRowView;
+                editRow = dataGroup.Items[dataGroup.SelectedIndex] as DataRowView;
                 addoredit = 2;
             }
         }
